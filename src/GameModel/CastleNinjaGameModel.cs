@@ -374,7 +374,7 @@ namespace CastleNinja.GameModel
 
             // Tiles are indexed row first, [Y, X]. A fractional position is truncated to the tile
             // it lies in.
-            return CurrentLevel.Tiles[(int)location.Y, (int)location.X];
+            return (Tile)CurrentLevel.Tiles[(int)location.Y, (int)location.X];
         }
 
         private GameObject GetObjectAt(Vector2 location)

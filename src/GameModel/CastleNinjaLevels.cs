@@ -68,11 +68,11 @@ namespace CastleNinja.GameModel
 
         /// <summary>
         /// The level number is padded to two digits, so level 3 reads
-        /// Content\LevelData\Level03.xml.
+        /// Content/LevelData/Level03.xml.
         /// </summary>
         public static Level GetLevel(int level)
         {
-            return GetLevelFromXmlFile(String.Format(@"Content\LevelData\Level{0:00}.xml", level));
+            return GetLevelFromXmlFile(String.Format("Content/LevelData/Level{0:00}.xml", level));
         }
 
         /// <summary>

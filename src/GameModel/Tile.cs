@@ -1,7 +1,7 @@
 namespace CastleNinja.GameModel
 {
     /// <summary>
-    /// Level map values are cast to this; DrawMap draws only these four.
+    /// Level map values are cast to this; DrawMap draws only the first four.
     /// </summary>
     public enum Tile
     {
@@ -9,5 +9,7 @@ namespace CastleNinja.GameModel
         Water,
         Sand,
         Wall,
+        // Off the board; never drawn.
+        Empty,
     } ;
 }

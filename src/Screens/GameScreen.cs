@@ -65,7 +65,7 @@ namespace CastleNinja.Screens
 
             _backgroundTexture = _game.Content.Load<Texture2D>("background_level");
             _livesTexture = _game.Content.Load<Texture2D>("life");
-            _gemTexture = _game.Content.Load<Texture2D>("objects\\Diamond2");
+            _gemTexture = _game.Content.Load<Texture2D>("Objects\\Diamond2");
             _wrenchTexture = _game.Content.Load<Texture2D>("wrench");
 
             _menuTexture = _game.Content.Load<Texture2D>("menu");
