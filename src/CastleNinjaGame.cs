@@ -43,11 +43,24 @@ namespace CastleNinja
         }
 
         /// <summary>
-        /// Starts a fresh game: level 1 with full lives.
+        /// Starts a fresh game: level 1 with full lives. A new level or a restart shows the level
+        /// card; game over and a won game start afresh.
         /// </summary>
         public void InitializeGameModel()
         {
             GameModel = new CastleNinjaGameModel();
+            GameModel.NextLevel += () => ScreenManager.ChangeScreen(ScreenManager.levelStartScreen);
+            GameModel.RestartLevel += () => ScreenManager.ChangeScreen(ScreenManager.levelStartScreen);
+            GameModel.GameOver += () =>
+            {
+                InitializeGameModel();
+                ScreenManager.ChangeScreen(ScreenManager.gameOverScreen);
+            };
+            GameModel.GameWon += () =>
+            {
+                InitializeGameModel();
+                ScreenManager.ChangeScreen(ScreenManager.titleScreen);
+            };
         }
 
         protected override void Update(GameTime gameTime)

@@ -154,9 +154,9 @@ namespace CastleNinja.GameModel
                     GameObject aimedCannon = GetObjectAt(Ninja.Location.GetDestination(Ninja.Direction));
                     if (aimedCannon != null && aimedCannon is CannonObject)
                     {
-                        // Treats the directions from Left up to Up as a cycle in enum order.
-                        // Turning left steps down one value and wraps from Left to Up.
-                        aimedCannon.Direction = aimedCannon.Direction > Direction.Left ? aimedCannon.Direction - 1 : Direction.Up;
+                        // Treats the directions from Up up to Left as a cycle in enum order.
+                        // Turning left steps down one value and wraps from Up to Left.
+                        aimedCannon.Direction = aimedCannon.Direction > Direction.Up ? aimedCannon.Direction - 1 : Direction.Left;
                         CurrentLevel.CannonRotations--;
                         SwordSound.Play();
                     }
@@ -166,15 +166,16 @@ namespace CastleNinja.GameModel
                     GameObject aimedCannon = GetObjectAt(Ninja.Location.GetDestination(Ninja.Direction));
                     if (aimedCannon != null && aimedCannon is CannonObject)
                     {
-                        // Turning right steps up one value and wraps from Up back to Left. Each
+                        // Turning right steps up one value and wraps from Left back to Up. Each
                         // successful turn spends one of the level's rotations.
-                        aimedCannon.Direction = aimedCannon.Direction < Direction.Up ? aimedCannon.Direction + 1 : Direction.Left;
+                        aimedCannon.Direction = aimedCannon.Direction < Direction.Left ? aimedCannon.Direction + 1 : Direction.Up;
                         CurrentLevel.CannonRotations--;
                         SwordSound.Play();
                     }
                 }
 
-                CurrentLevel.GameObjects.ForEach(o => o.Sprite.Update(gt));
+                // A copy, since a firing cannon adds its ball to the list during its update.
+                CurrentLevel.GameObjects.ToList().ForEach(o => o.Sprite.Update(gt));
 
                 Ninja.ControllerMoving = (controllerDirection != Direction.None);
 
