@@ -158,5 +158,19 @@ namespace CastleNinja.Tests
                 Assert.Equal(Direction.Up, cannon.Direction);
             });
         }
+
+        [Fact]
+        public void EachLevelFileLoadsWithAsManyDiamondsAsItsGemCount()
+        {
+            GameThread.Run(game =>
+            {
+                for (int i = 1; i <= CastleNinjaLevels.MaxLevel; i++)
+                {
+                    Level level = CastleNinjaLevels.GetLevel(i);
+                    Assert.True(level.InitialGemCount > 0);
+                    Assert.Equal(level.InitialGemCount, level.GameObjects.OfType<DiamondObject>().Count());
+                }
+            });
+        }
     }
 }

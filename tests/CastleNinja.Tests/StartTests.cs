@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading;
 using CastleNinja.Screens;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -51,6 +53,47 @@ namespace CastleNinja.Tests
 
                 // The board and its HUD draw.
                 game.RunOneFrame();
+            });
+        }
+
+        /// <summary>
+        /// Confirms entry 1 and answers the console's question with the given line.
+        /// </summary>
+        private static void EnterPassword(ScreenManager screens, ref TimeSpan total, string line)
+        {
+            TextReader console = Console.In;
+            Console.SetIn(new StringReader(line + "\n"));
+            try
+            {
+                Press(screens, ref total, Keys.Enter);
+                for (int i = 0; i < 100 && screens.CurrentScreen == screens.titleScreen; i++)
+                {
+                    Thread.Sleep(10);
+                    Press(screens, ref total);
+                }
+            }
+            finally
+            {
+                Console.SetIn(console);
+            }
+        }
+
+        [Fact]
+        public void ALevelsPasswordInAnyCaseOpensItAndAWrongOneDoesNot()
+        {
+            GameThread.Run(game =>
+            {
+                ScreenManager screens = game.ScreenManager;
+                TimeSpan total = TimeSpan.FromSeconds(1);
+                Press(screens, ref total, Keys.Down);
+
+                EnterPassword(screens, ref total, "wrong");
+                Assert.Same(screens.titleScreen, screens.CurrentScreen);
+                Assert.Equal(1, game.GameModel.CurrentLevelIndex);
+
+                EnterPassword(screens, ref total, "osel");
+                Assert.Same(screens.levelStartScreen, screens.CurrentScreen);
+                Assert.Equal(5, game.GameModel.CurrentLevelIndex);
             });
         }
     }
