@@ -11,10 +11,10 @@ namespace CastleNinja.Utils
     public class AnimatedTexture
     {
         private double _elapsedSeconds;
+        private int _frameCount;
+        private int _framesPerSecond;
 
         public int Row { get; private set; }
-        public int FrameCount { get; private set; }
-        public int FramesPerSecond { get; private set; }
         public int CurrentFrame { get; private set; }
 
         /// <summary>
@@ -25,8 +25,8 @@ namespace CastleNinja.Utils
         public AnimatedTexture(int row, int frameCount, int framesPerSecond)
         {
             Row = row;
-            FrameCount = frameCount;
-            FramesPerSecond = framesPerSecond;
+            _frameCount = frameCount;
+            _framesPerSecond = framesPerSecond;
         }
 
         public void Reset()
@@ -40,16 +40,16 @@ namespace CastleNinja.Utils
         /// </summary>
         public void Update(GameTime gameTime)
         {
-            if (FramesPerSecond == 0)
+            if (_framesPerSecond == 0)
                 return;
 
             _elapsedSeconds += gameTime.ElapsedGameTime.TotalSeconds;
-            if (_elapsedSeconds < 1d / FramesPerSecond)
+            if (_elapsedSeconds < 1d / _framesPerSecond)
                 return;
 
-            _elapsedSeconds -= 1d / FramesPerSecond;
+            _elapsedSeconds -= 1d / _framesPerSecond;
             CurrentFrame++;
-            if (CurrentFrame >= FrameCount)
+            if (CurrentFrame >= _frameCount)
             {
                 CurrentFrame = 0;
                 if (AnimationRestarting != null)

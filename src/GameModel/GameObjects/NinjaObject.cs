@@ -55,8 +55,7 @@ namespace CastleNinja.GameModel.GameObjects
 
         private void UpdateAnimation()
         {
-            if (Direction != Direction.None)
-                Sprite.CurrentAnimation = Direction.ToString().ToLower() + (ControllerMoving ? "-walk" : "");
+            Sprite.CurrentAnimation = Direction.ToString().ToLower() + (ControllerMoving ? "-walk" : "");
         }
     }
 }
