@@ -206,16 +206,15 @@ namespace CastleNinja.Screens
             }
 
             // Push and rotate fire only on the press edge, so holding a trigger or key acts once.
-            // The menu check applies only to the keyboard keys, so the triggers still reach the
-            // model while the menu is up.
+            // Neither the triggers nor the keys reach the model while the menu is up.
             _game.GameModel.Update(gameTime,
                 buttonDirection,
-                ((gp.IsButtonDown(Buttons.LeftTrigger) && !_previousGamePadState.IsButtonDown(Buttons.LeftTrigger)) || // only push if LT wasn't previously pressed
-                    ((kp.IsKeyDown(Keys.A) && !_previousKeyboardState.IsKeyDown(Keys.A)) && // only if A wasn't previously pressed
-                        !_menuActive)), // only if menu isn't up
-                ((gp.IsButtonDown(Buttons.RightTrigger) && !_previousGamePadState.IsButtonDown(Buttons.RightTrigger)) || // only rotate if RT not already down
-                    ((kp.IsKeyDown(Keys.D) && !_previousKeyboardState.IsKeyDown(Keys.D))&& // only rotate if D not already down
-                        !_menuActive)) // only if menu isn't up
+                (((gp.IsButtonDown(Buttons.LeftTrigger) && !_previousGamePadState.IsButtonDown(Buttons.LeftTrigger)) || // only push if LT wasn't previously pressed
+                    (kp.IsKeyDown(Keys.A) && !_previousKeyboardState.IsKeyDown(Keys.A))) && // only if A wasn't previously pressed
+                        !_menuActive), // only if menu isn't up
+                (((gp.IsButtonDown(Buttons.RightTrigger) && !_previousGamePadState.IsButtonDown(Buttons.RightTrigger)) || // only rotate if RT not already down
+                    (kp.IsKeyDown(Keys.D) && !_previousKeyboardState.IsKeyDown(Keys.D))) && // only rotate if D not already down
+                        !_menuActive) // only if menu isn't up
             );
 
             // Stored after use so the next frame can detect fresh presses.
@@ -255,6 +254,10 @@ namespace CastleNinja.Screens
             // Objects are drawn after the ground so they appear on top; the menu is drawn last to
             // cover everything.
             DrawObjects(startX, startY, xScale, yScale);
+
+            // A sky overlay covers the objects, in the ground overlay's rectangle.
+            if (_levelSkyOverlayTexture != null)
+                _spriteBatch.Draw(_levelSkyOverlayTexture, overlayRectangle, Color.White);
 
             DrawStats(graphics);
 

@@ -57,8 +57,10 @@ namespace CastleNinja.Screens
             graphics.Clear(Color.Black);
 
             _spriteBatch.Begin();
-            // Stretches the card over a fixed 1280x720 area regardless of the texture's own size.
-            _spriteBatch.Draw(_titleTexture, new Rectangle(0, 0, 1280, 720), Color.White);
+            // Stretches the card over a fixed 1280x720 area regardless of the texture's own size;
+            // a level without a card shows black.
+            if (_titleTexture != null)
+                _spriteBatch.Draw(_titleTexture, new Rectangle(0, 0, 1280, 720), Color.White);
             _spriteBatch.End();
         }
 

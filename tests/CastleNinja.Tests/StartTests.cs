@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Threading;
 using CastleNinja.Screens;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -16,6 +18,22 @@ namespace CastleNinja.Tests
         {
             screens.Update(GameThread.Frame(ref total, 300), new GamePadState(), new KeyboardState(keys));
             screens.Update(GameThread.Frame(ref total, 300), new GamePadState(), new KeyboardState());
+        }
+
+        /// <summary>
+        /// Draws the screen into a 1280x720 target and returns the pixel at x, y.
+        /// </summary>
+        private static Color DrawnPixel(CastleNinjaGame game, IScreen screen, int x, int y)
+        {
+            using (RenderTarget2D target = new RenderTarget2D(game.GraphicsDevice, 1280, 720))
+            {
+                game.GraphicsDevice.SetRenderTarget(target);
+                screen.Draw(game.GraphicsDevice, new GameTime());
+                game.GraphicsDevice.SetRenderTarget(null);
+                Color[] pixel = new Color[1];
+                target.GetData(0, new Rectangle(x, y, 1, 1), pixel, 0, 1);
+                return pixel[0];
+            }
         }
 
         [Fact]
@@ -53,6 +71,18 @@ namespace CastleNinja.Tests
 
                 // The board and its HUD draw.
                 game.RunOneFrame();
+
+                // A level's sky overlay is drawn over its board.
+                Color[] card = new Color[1];
+                game.Content.Load<Texture2D>("levelcard").GetData(0, new Rectangle(0, 0, 1, 1), card, 0, 1);
+                game.GameModel.CurrentLevel.SkyOverlayContentName = "levelcard";
+                screens.ChangeScreen(screens.gameScreen);
+                Assert.Equal(card[0], DrawnPixel(game, screens.gameScreen, 500, 300));
+
+                // A level without a title card shows a black one.
+                game.GameModel.CurrentLevel.TitleContentName = null;
+                screens.ChangeScreen(screens.levelStartScreen);
+                Assert.Equal(Color.Black, DrawnPixel(game, screens.levelStartScreen, 500, 300));
             });
         }
 
