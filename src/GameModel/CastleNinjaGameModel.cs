@@ -13,7 +13,7 @@ namespace CastleNinja.GameModel
     {
         // level properties
         private int _currentLevelIndex;
-        public Level _currentLevel;
+        private Level _currentLevel;
 
         // update timers
         private NinjaObject _ninja = new NinjaObject();
@@ -135,7 +135,7 @@ namespace CastleNinja.GameModel
                 {
                     Ninja.Sprite.CurrentAnimation = "down";
 
-                    if (CurrentLevelIndex == 20)
+                    if (CurrentLevelIndex == CastleNinjaLevels.MaxLevel)
                         GameWon();
                     else
                     {
@@ -243,25 +243,25 @@ namespace CastleNinja.GameModel
 
         private void UpdateNinjaFromController(Direction controllerDirection)
         {
-            Vector2 direction = _ninja.Location.GetDestination(controllerDirection);
-            Vector2 secondaryDirection = direction.GetDestination(controllerDirection);
+            Vector2 destination = _ninja.Location.GetDestination(controllerDirection);
+            Vector2 secondaryDestination = destination.GetDestination(controllerDirection);
 
             // Facing changes only on a whole tile, so the ninja cannot turn in the middle of a
             // step.
             if (_ninja.Location.IsWhole() && controllerDirection != Direction.None)
                 _ninja.Direction = controllerDirection;
 
-            if (_ninja.Location.IsWhole() && controllerDirection != Direction.None && !direction.IsOutOfMapBounds())
+            if (_ninja.Location.IsWhole() && controllerDirection != Direction.None && !destination.IsOutOfMapBounds())
             {
-                GameObject obj = GetObjectAt(direction);
+                GameObject obj = GetObjectAt(destination);
 
                 if (obj == null || obj.Walkable)
                 {
-                    if (_ninja.StartMove(controllerDirection, GetTileAt(direction)) == MoveResult.Success)
+                    if (_ninja.StartMove(controllerDirection, GetTileAt(destination)) == MoveResult.Success)
                        FireCannons();
                 }
 
-                else if (!secondaryDirection.IsOutOfMapBounds() && GetObjectAt(secondaryDirection) == null)
+                else if (!secondaryDestination.IsOutOfMapBounds() && GetObjectAt(secondaryDestination) == null)
                 {
                     // The pushed object takes the ninja's UpdateUnit so both move at the same rate
                     // and stay next to each other.
@@ -269,9 +269,9 @@ namespace CastleNinja.GameModel
 
                     // The block must start moving before the ninja does. If the block is blocked,
                     // the ninja stays put.
-                    if (obj.Pushable && obj.StartMove(controllerDirection, GetTileAt(secondaryDirection)) == MoveResult.Success)
+                    if (obj.Pushable && obj.StartMove(controllerDirection, GetTileAt(secondaryDestination)) == MoveResult.Success)
                     {
-                        if (_ninja.StartMove(controllerDirection, GetTileAt(direction)) == MoveResult.Success)
+                        if (_ninja.StartMove(controllerDirection, GetTileAt(destination)) == MoveResult.Success)
                            FireCannons();
                     }
                 }

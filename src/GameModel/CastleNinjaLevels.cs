@@ -31,35 +31,35 @@ namespace CastleNinja.GameModel
             level.InitialGemCount = Int32.Parse(doc.Element("level").Attribute("initialGemCount").Value);
             // Cannons, bricks and diamonds are each queried separately and then merged. Any object
             // with another type value is dropped.
-            level.GameObjects = ((from object_e in doc.Element("level").Element("gameObjects").Elements("object")
-                where object_e.Attribute("type").Value == "cannon"
+            level.GameObjects = ((from objectElement in doc.Element("level").Element("gameObjects").Elements("object")
+                where objectElement.Attribute("type").Value == "cannon"
                 select new CannonObject
                            {
                                // Direction is parsed ignoring case, so "left" and "Left" both
                                // work; a name that is not a Direction throws.
                                Direction =
-                                   (Direction) Enum.Parse(typeof (Direction), object_e.Attribute("direction").Value, true),
+                                   (Direction) Enum.Parse(typeof (Direction), objectElement.Attribute("direction").Value, true),
                                Location =
-                                   new Vector2(Int32.Parse(object_e.Attribute("x").Value),
-                                               Int32.Parse(object_e.Attribute("y").Value))
+                                   new Vector2(Int32.Parse(objectElement.Attribute("x").Value),
+                                               Int32.Parse(objectElement.Attribute("y").Value))
                            } as GameObject).Union(
-                                                   from object_e in
+                                                   from objectElement in
                                                        doc.Element("level").Element("gameObjects").Elements("object")
-                                                   where object_e.Attribute("type").Value == "brick"
+                                                   where objectElement.Attribute("type").Value == "brick"
                                                    select new BrickObject
                                                               {
                                                                   Location =
                                                                       new Vector2(
-                                                                      Int32.Parse(object_e.Attribute("x").Value),
-                                                                      Int32.Parse(object_e.Attribute("y").Value))
+                                                                      Int32.Parse(objectElement.Attribute("x").Value),
+                                                                      Int32.Parse(objectElement.Attribute("y").Value))
                                                               }).Union(
-                                  from object_e in doc.Element("level").Element("gameObjects").Elements("object")
-                                  where object_e.Attribute("type").Value == "diamond"
+                                  from objectElement in doc.Element("level").Element("gameObjects").Elements("object")
+                                  where objectElement.Attribute("type").Value == "diamond"
                                   select new DiamondObject()
                                              {
                                                  Location =
-                                                     new Vector2(Int32.Parse(object_e.Attribute("x").Value),
-                                                                 Int32.Parse(object_e.Attribute("y").Value))
+                                                     new Vector2(Int32.Parse(objectElement.Attribute("x").Value),
+                                                                 Int32.Parse(objectElement.Attribute("y").Value))
                                              })).ToList(
                                     );
 

@@ -16,9 +16,7 @@ namespace CastleNinja.GameModel.GameObjects
         /// nudge.
         /// </summary>
         protected bool _justStartedMoving = false;
-        #endregion
 
-        #region Protected Members
         protected Vector2 _location = Vector2.Zero;
         #endregion
 
