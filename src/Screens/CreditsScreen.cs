@@ -13,7 +13,7 @@ namespace CastleNinja.Screens
         private CastleNinjaGame _game;
         private SpriteBatch _spriteBatch;
 
-        private Texture2D _titleTexture;
+        private Texture2D _creditsTexture;
         
 
         public void Initialize(CastleNinjaGame game)
@@ -21,7 +21,7 @@ namespace CastleNinja.Screens
             _game = game;
             _spriteBatch = new SpriteBatch(_game.GraphicsDevice);
 
-            _titleTexture = _game.Content.Load<Texture2D>("credits");
+            _creditsTexture = _game.Content.Load<Texture2D>("credits");
         }
 
         public void ReInitialize(GameTime gameTime)
@@ -48,7 +48,7 @@ namespace CastleNinja.Screens
 
             _spriteBatch.Begin();
 
-            _spriteBatch.Draw(_titleTexture, new Rectangle(0, 0, 1280, 720), Color.White);
+            _spriteBatch.Draw(_creditsTexture, new Rectangle(0, 0, 1280, 720), Color.White);
 
             _spriteBatch.End();
         }

@@ -156,9 +156,9 @@ namespace CastleNinja.Screens
             {
                 // Menu input is throttled to one step per 200 ms; without it a held direction
                 // would race through the items every frame.
-                TimeSpan _timeSinceLastMenuInput = gameTime.TotalGameTime - _lastMenuInputTime;
+                TimeSpan timeSinceLastMenuInput = gameTime.TotalGameTime - _lastMenuInputTime;
 
-                if (_timeSinceLastMenuInput.TotalMilliseconds > 200)
+                if (timeSinceLastMenuInput.TotalMilliseconds > 200)
                 {
                     // The index is clamped to 0..3, matching the four highlight slots in DrawMenu.
                     if (buttonDirection == Direction.Down && _selectedMenuIndex < 3)

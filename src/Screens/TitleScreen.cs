@@ -100,7 +100,7 @@ namespace CastleNinja.Screens
                     }
 
                     // Keeps the index inside the five menu entries, with no wrap at either end.
-                    _menuIndex = (int)MathHelper.Clamp(_menuIndex, 0, 4);
+                    _menuIndex = MathHelper.Clamp(_menuIndex, 0, 4);
 
                     // The sound plays only when the clamped index changes, so pushing past the top
                     // or bottom entry is silent.
@@ -146,7 +146,7 @@ namespace CastleNinja.Screens
         {
             // Each menu entry is 38 pixels lower than the previous one, starting at 475; for
             // example, index 2 gives 551.
-            float iYOffset = 475 + (_menuIndex * 38);
+            int menuArrowY = 475 + (_menuIndex * 38);
 
             graphics.Clear(Color.White);
 
@@ -154,7 +154,7 @@ namespace CastleNinja.Screens
             _spriteBatch.Draw(_titleScreen, new Rectangle(0,0,1280,720), Color.White);
             // The origin (24,24) rotates the shuriken around its centre, assuming the texture is
             // about 48 pixels across.
-            _spriteBatch.Draw(_menuArrow, new Rectangle(625, (int)iYOffset, 25, 25), null, Color.White, _starRotation, new Vector2(24,24), SpriteEffects.None, 0.0f);
+            _spriteBatch.Draw(_menuArrow, new Rectangle(625, menuArrowY, 25, 25), null, Color.White, _starRotation, new Vector2(24,24), SpriteEffects.None, 0.0f);
             _spriteBatch.End();
         }
 
